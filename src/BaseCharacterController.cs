@@ -278,7 +278,7 @@ public class BaseCharacterController : MonoBehaviour
         state = STATE.WON;
     }
 
-    void Respawn()
+    public void Respawn()
     {
         transform.position = new Vector3(spawnPoint.position.x, spawnPoint.position.y);
         state = STATE.IDLE;

@@ -12,5 +12,6 @@ public class CharacterManager : MonoBehaviour
 
     public void Resurrect(BaseCharacterController character)
     {
+        character.Respawn();
     }
 }

@@ -1,0 +1,143 @@
+// Stands in for the Unity engine's 2D physics, plainly: bodies fall and move by their velocity, boxes without a body push them out,
+// touching colliders get their messages, and rays hit boxes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine;
+
+public class Rigidbody2D : Component
+{
+    public Vector2 velocity;
+    public bool isKinematic;
+}
+
+public class Collider2D : Behaviour
+{
+    public bool isTrigger;
+}
+
+// Its size is the transform's scale.
+public class BoxCollider2D : Collider2D { }
+
+public class CircleCollider2D : Collider2D
+{
+    public float radius = 0.5f;
+}
+
+public class Collision2D
+{
+    public GameObject gameObject;
+}
+
+public struct RaycastHit2D
+{
+    public Collider2D collider;
+
+    public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+}
+
+public static class Physics2D
+{
+    const float Gravity = -9.81f, Touching = 0.01f;
+    internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+
+    static Collider2D[] Live() => Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToArray();
+
+    static Vector3 Half(Collider2D box) => box.transform.localScale * 0.5f;
+
+    static bool Solid(Collider2D collider) => collider is BoxCollider2D && !collider.isTrigger;
+
+    internal static void Simulate()
+    {
+        Collider2D[] live = Live();
+        foreach (Rigidbody2D body in Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<Rigidbody2D>()).Where(b => !b.isKinematic).ToArray())
+        {
+            body.velocity.y += Gravity * Time.fixedDeltaTime;
+            body.transform.position += (Vector3)body.velocity * Time.fixedDeltaTime;
+            Collider2D own = body.GetComponent<Collider2D>();
+            foreach (Collider2D wall in live.Where(c => live.Contains(own) && Solid(own) && Solid(c) && !c.GetComponent<Rigidbody2D>()))
+            {
+                Vector3 offset = own.transform.position - wall.transform.position, reach = Half(own) + Half(wall);
+                float x = reach.x - Math.Abs(offset.x), y = reach.y - Math.Abs(offset.y);
+                if (x > 0 && y > 0)
+                {
+                    own.transform.position += x < y ? new Vector3(Math.Sign(offset.x) * x, 0) : new Vector3(0, Math.Sign(offset.y) * y);
+                }
+            }
+        }
+
+        var now = new HashSet<(Collider2D, Collider2D)>();
+        for (int i = 0; i < live.Length; i++)
+        {
+            for (int j = i + 1; j < live.Length; j++)
+            {
+                if (live[i].gameObject != live[j].gameObject && Touch(live[i], live[j]))
+                {
+                    now.Add((live[i], live[j]));
+                }
+            }
+        }
+        foreach (var (a, b) in now)
+        {
+            Notify(a, b, contacts.Contains((a, b)) ? "Stay" : "Enter");
+        }
+        foreach (var (a, b) in contacts.Where(pair => !now.Contains(pair)))
+        {
+            Notify(a, b, "Exit");
+        }
+        contacts = now;
+    }
+
+    static bool Touch(Collider2D a, Collider2D b)
+    {
+        if (a is CircleCollider2D)
+        {
+            (a, b) = (b, a);
+        }
+        Vector3 offset = b.transform.position - a.transform.position, half = Half(a);
+        if (b is CircleCollider2D circle)
+        {
+            float x = Math.Max(Math.Abs(offset.x) - half.x, 0), y = Math.Max(Math.Abs(offset.y) - half.y, 0);
+            return MathF.Sqrt(x * x + y * y) <= circle.radius + Touching;
+        }
+        return Math.Abs(offset.x) <= half.x + Half(b).x + Touching && Math.Abs(offset.y) <= half.y + Half(b).y + Touching;
+    }
+
+    static void Notify(Collider2D a, Collider2D b, string phase)
+    {
+        bool trigger = a.isTrigger || b.isTrigger;
+        foreach (var (self, other) in new[] { (a, b), (b, a) })
+        {
+            Engine.Send(self.gameObject, (trigger ? "OnTrigger" : "OnCollision") + phase + "2D", trigger ? other : new Collision2D { gameObject = other.gameObject });
+        }
+    }
+
+    // Hits enabled boxes on the mask's layers; a ray that starts inside one hits it.
+    public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+    {
+        RaycastHit2D hit = default;
+        foreach (Collider2D box in Live().Where(c => c is BoxCollider2D && (layerMask & 1 << c.gameObject.layer) != 0))
+        {
+            Vector3 centre = box.transform.position, half = Half(box);
+            float near = 0, far = distance;
+            foreach (var (from, way, low, high) in new[] { (origin.x, direction.x, centre.x - half.x, centre.x + half.x), (origin.y, direction.y, centre.y - half.y, centre.y + half.y) })
+            {
+                if (way == 0)
+                {
+                    far = from < low || from > high ? -1 : far;
+                    continue;
+                }
+                float t1 = (low - from) / way, t2 = (high - from) / way;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            if (near <= far)
+            {
+                hit.collider = box;
+                distance = near;
+            }
+        }
+        return hit;
+    }
+}
