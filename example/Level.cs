@@ -1,5 +1,6 @@
 // The engine's part: a small level built in code from the game's scripts, wired as a scene file would wire them.
 // Nothing is drawn: every sprite is a blank placeholder.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -42,19 +43,15 @@ public class Level
         GameObject ring = new GameObject("Wave Ring");
         ring.transform.position = generator.transform.position;
         ring.AddComponent<LineRenderer>();
-        level.generator.waveObj = Engine.Asset("Wave");
-        level.generator.waveObj.tag = "Wave";
-        level.generator.waveObj.AddComponent<CircleCollider2D>();
-        level.generator.waveObj.AddComponent<Wave>().circle = ring.AddComponent<Circle>();
+        GameObject wave = level.generator.waveObj = new GameObject("Wave") { tag = "Wave" };
+        wave.SetActive(false);
+        wave.AddComponent<CircleCollider2D>();
+        wave.AddComponent<Wave>().circle = ring.AddComponent<Circle>();
 
-        level.flash = Reciever("Flash Block", 3, 3, 1, "Untagged");
-        level.flash.outputEvent.AddListener(level.flash.Flash);
-        level.toggle = Reciever("Toggle Block", 5, 3, 1, "Untagged");
-        level.toggle.outputEvent.AddListener(level.toggle.ToggleCollision);
-        level.shortOut = Reciever("Short Out Block", 7, 3, 1, "Untagged");
-        level.shortOut.outputEvent.AddListener(level.shortOut.ShortOutCollision);
-        level.push = Reciever("Moving Platform", 10, 0.25f, 2, "Moving");
-        level.push.outputEvent.AddListener(level.push.Push);
+        level.flash = Reciever("Flash Block", 3, 3, 1, r => r.Flash);
+        level.toggle = Reciever("Toggle Block", 5, 3, 1, r => r.ToggleCollision);
+        level.shortOut = Reciever("Short Out Block", 7, 3, 1, r => r.ShortOutCollision);
+        level.push = Reciever("Moving Platform", 10, 0.25f, 2, r => r.Push, "Moving");
         level.push.constantCheck = true;
 
         level.player = Character("Player", 0);
@@ -91,10 +88,11 @@ public class Level
         return box;
     }
 
-    static WaveReciever Reciever(string name, float x, float y, float width, string tag)
+    static WaveReciever Reciever(string name, float x, float y, float width, Func<WaveReciever, UnityAction> reaction, string tag = "Untagged")
     {
         WaveReciever reciever = Box(name, x, y, width, 0.5f, tag).AddComponent<WaveReciever>();
         reciever.outputEvent = new UnityEvent();
+        reciever.outputEvent.AddListener(reaction(reciever));
         return reciever;
     }
 
@@ -109,11 +107,10 @@ public class Level
         controller.jumpRate = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.05f, 1), new Keyframe(1, 0), new Keyframe(2, -1.5f));
         controller.deathLerp = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
         controller.layerMask = 1 << GroundLayer;
-        Engine.Set(controller, "maxMovementSpeed", 5f);
-        Engine.Set(controller, "maxJumpHeight", 10f);
-        Engine.Set(controller, "jumpSpeed", 2f);
-        Engine.Set(controller, "deathLerpSpeed", 1f);
-        Engine.Set(controller, "RaycastLength", 0.1f);
+        foreach (var (field, value) in new[] { ("maxMovementSpeed", 5f), ("maxJumpHeight", 10f), ("jumpSpeed", 2f), ("deathLerpSpeed", 1f), ("RaycastLength", 0.1f) })
+        {
+            Engine.Set(controller, field, value);
+        }
         return controller;
     }
 
@@ -137,10 +134,8 @@ public class Level
         return true;
     }
 
-    public string Status()
-    {
-        string text = textBox.transform.parent.gameObject.activeSelf ? " | \"" + textBox.text + "\"" : "";
-        return $"{Time.time:0.00}s | Player {player.transform.position} {player.state} | Companion {companion.transform.position} {companion.state}{text}"
-            + (pauseMenu.GetPaused() ? " | PAUSED" : "") + $" | camera x {levelCamera.transform.position.x:0.00}";
-    }
+    public string Status() =>
+        $"{Time.time:0.00}s | Player {player.transform.position} {player.state} | Companion {companion.transform.position} {companion.state}"
+        + (textBox.transform.parent.gameObject.activeSelf ? $" | \"{textBox.text}\"" : "") + (pauseMenu.GetPaused() ? " | PAUSED" : "")
+        + $" | camera x {levelCamera.transform.position.x:0.00}";
 }

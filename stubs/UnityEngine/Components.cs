@@ -4,20 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Material
-    {
-        public Color color = Color.white;
-    }
-
-    public class Renderer : Component
-    {
-        public Material material = new Material();
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public bool flipX;
-    }
+    public class Material { public Color color = Color.white; }
+    public class Renderer : Component { public Material material = new Material(); }
+    public class SpriteRenderer : Renderer { public bool flipX; }
 
     public class LineRenderer : Renderer
     {
@@ -54,10 +43,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class Text : Behaviour
-    {
-        public string text;
-    }
+    public class Text : Behaviour { public string text; }
 }
 
 namespace UnityEngine.Events

@@ -9,9 +9,7 @@ using System.Reflection;
 namespace UnityEngine;
 
 public class SerializeField : Attribute { }
-
 public class SpaceAttribute : Attribute { }
-
 public class RequireComponent(Type type) : Attribute { }
 
 public class Object
@@ -22,7 +20,7 @@ public class Object
 
     public static implicit operator bool(Object o) => o != null;
 
-    // An active copy in the scene, its components' fields as they are.
+    // An active copy in the scene, its components' fields as they are: an inactive original is a prefab, never played itself.
     public static GameObject Instantiate(GameObject original)
     {
         GameObject copy = new GameObject(original.name + "(Clone)") { tag = original.tag, layer = original.layer };
@@ -71,11 +69,8 @@ public class GameObject : Object
 public class Component : Object
 {
     public GameObject gameObject;
-
     public Transform transform => gameObject.transform;
-
     public string tag => gameObject.tag;
-
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 }
 
@@ -104,10 +99,7 @@ public class Transform : Component
     }
 }
 
-public class Behaviour : Component
-{
-    public bool enabled = true;
-}
+public class Behaviour : Component { public bool enabled = true; }
 
 public class MonoBehaviour : Behaviour
 {
@@ -116,10 +108,7 @@ public class MonoBehaviour : Behaviour
     public void StartCoroutine(IEnumerator routine) => Engine.Resume(routine);
 }
 
-public class WaitForSeconds(float seconds)
-{
-    internal float seconds = seconds;
-}
+public class WaitForSeconds(float seconds) { internal float seconds = seconds; }
 
 // The engine's loop: the host sets a scene up, then calls Step() for each frame, one fixed step of 0.02 s.
 public static class Engine
@@ -140,29 +129,21 @@ public static class Engine
         Time.timeScale = 1;
     }
 
-    // An object that is not played (a prefab) until it is instantiated.
-    public static GameObject Asset(string name)
-    {
-        GameObject asset = new GameObject(name);
-        objects.Remove(asset);
-        return asset;
-    }
-
     // Sets a field by name, a private [SerializeField] one too, as a scene file does.
     public static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 
     public static void Step()
     {
-        MonoBehaviour[] fresh = Behaviours().Where(awoken.Add).ToArray();
+        MonoBehaviour[] fresh = All<MonoBehaviour>().Where(awoken.Add).ToArray();
         Call(fresh, "Awake");
         Call(fresh, "Start");
         if (Time.timeScale > 0)
         {
-            Call(Behaviours(), "FixedUpdate");
+            Call(All<MonoBehaviour>(), "FixedUpdate");
             Physics2D.Simulate();
         }
-        Call(Behaviours(), "Update");
+        Call(All<MonoBehaviour>(), "Update");
         foreach (var coroutine in waiting.ToArray().Where(c => Time.time >= c.wake && waiting.Remove(c)))
         {
             Resume(coroutine.routine);
@@ -182,7 +163,7 @@ public static class Engine
     internal static void Send(GameObject target, string message, object argument) =>
         Call(target.components.OfType<MonoBehaviour>().ToArray(), message, argument);
 
-    static MonoBehaviour[] Behaviours() => objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
+    internal static T[] All<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<T>()).ToArray();
 
     static void Call(MonoBehaviour[] behaviours, string message, object argument = null)
     {
@@ -212,10 +193,7 @@ public static class Input
     public static bool GetButtonDown(string name) => down.Contains(name);
 }
 
-public static class Screen
-{
-    public static int width = 960, height = 540;
-}
+public static class Screen { public static int width = 960, height = 540; }
 
 // An orthographic camera.
 public class Camera : Behaviour
@@ -224,27 +202,11 @@ public class Camera : Behaviour
 
     public static Camera main => Engine.objects.FirstOrDefault(o => o.activeSelf && o.tag == "MainCamera")?.GetComponent<Camera>();
 
-    public Vector3 WorldToScreenPoint(Vector3 point)
-    {
-        Vector3 offset = point - transform.position;
-        float pixels = Screen.height / 2f / orthographicSize;
-        return new Vector3(Screen.width / 2f + offset.x * pixels, Screen.height / 2f + offset.y * pixels, offset.z);
-    }
+    public Vector3 WorldToScreenPoint(Vector3 point) =>
+        new Vector3(Screen.width / 2f, Screen.height / 2f) + (point - transform.position) * (Screen.height / 2f / orthographicSize);
 }
 
-public static class Debug
-{
-    public static void DrawRay(Vector3 start, Vector3 direction, Color color, float duration) { }
-}
-
-public static class Gizmos
-{
-    public static Color color;
-
-    public static void DrawWireSphere(Vector3 center, float radius) { }
-}
-
-public static class Application
-{
-    public static bool isPlaying = true;
-}
+// Nothing is drawn.
+public static class Debug { public static void DrawRay(Vector3 start, Vector3 direction, Color color, float duration) { } }
+public static class Gizmos { public static Color color; public static void DrawWireSphere(Vector3 center, float radius) { } }
+public static class Application { public static bool isPlaying = true; }

@@ -1,34 +1,16 @@
 // Stands in for the Unity engine's 2D physics, plainly: bodies fall and move by their velocity, boxes without a body push them out,
-// touching colliders get their messages, and rays hit boxes.
+// touching colliders get their messages, and rays along an axis hit boxes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine;
 
-public class Rigidbody2D : Component
-{
-    public Vector2 velocity;
-    public bool isKinematic;
-}
-
-public class Collider2D : Behaviour
-{
-    public bool isTrigger;
-}
-
-// Its size is the transform's scale.
-public class BoxCollider2D : Collider2D { }
-
-public class CircleCollider2D : Collider2D
-{
-    public float radius = 0.5f;
-}
-
-public class Collision2D
-{
-    public GameObject gameObject;
-}
+public class Rigidbody2D : Component { public Vector2 velocity; public bool isKinematic; }
+public class Collider2D : Behaviour { public bool isTrigger; }
+public class BoxCollider2D : Collider2D { } // its size is the transform's scale
+public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+public class Collision2D { public GameObject gameObject; }
 
 public struct RaycastHit2D
 {
@@ -42,7 +24,7 @@ public static class Physics2D
     const float Gravity = -9.81f, Touching = 0.01f;
     internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-    static Collider2D[] Live() => Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToArray();
+    static Collider2D[] Live() => Engine.All<Collider2D>().Where(c => c.enabled).ToArray();
 
     static Vector3 Half(Collider2D box) => box.transform.localScale * 0.5f;
 
@@ -51,7 +33,7 @@ public static class Physics2D
     internal static void Simulate()
     {
         Collider2D[] live = Live();
-        foreach (Rigidbody2D body in Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<Rigidbody2D>()).Where(b => !b.isKinematic).ToArray())
+        foreach (Rigidbody2D body in Engine.All<Rigidbody2D>().Where(b => !b.isKinematic))
         {
             body.velocity.y += Gravity * Time.fixedDeltaTime;
             body.transform.position += (Vector3)body.velocity * Time.fixedDeltaTime;
@@ -67,17 +49,7 @@ public static class Physics2D
             }
         }
 
-        var now = new HashSet<(Collider2D, Collider2D)>();
-        for (int i = 0; i < live.Length; i++)
-        {
-            for (int j = i + 1; j < live.Length; j++)
-            {
-                if (live[i].gameObject != live[j].gameObject && Touch(live[i], live[j]))
-                {
-                    now.Add((live[i], live[j]));
-                }
-            }
-        }
+        var now = live.SelectMany((a, i) => live.Skip(i + 1).Where(b => a.gameObject != b.gameObject && Touch(a, b)).Select(b => (a, b))).ToHashSet();
         foreach (var (a, b) in now)
         {
             Notify(a, b, contacts.Contains((a, b)) ? "Stay" : "Enter");
@@ -101,8 +73,11 @@ public static class Physics2D
             float x = Math.Max(Math.Abs(offset.x) - half.x, 0), y = Math.Max(Math.Abs(offset.y) - half.y, 0);
             return MathF.Sqrt(x * x + y * y) <= circle.radius + Touching;
         }
-        return Math.Abs(offset.x) <= half.x + Half(b).x + Touching && Math.Abs(offset.y) <= half.y + Half(b).y + Touching;
+        return Overlap(offset, half + Half(b));
     }
+
+    // Whether two boxes whose centres are offset so, with their half sizes added up to reach, overlap or touch.
+    static bool Overlap(Vector3 offset, Vector3 reach) => Math.Abs(offset.x) <= reach.x + Touching && Math.Abs(offset.y) <= reach.y + Touching;
 
     static void Notify(Collider2D a, Collider2D b, string phase)
     {
@@ -113,31 +88,10 @@ public static class Physics2D
         }
     }
 
-    // Hits enabled boxes on the mask's layers; a ray that starts inside one hits it.
+    // Hits an enabled box on the mask's layers that a ray along an axis starts in or reaches.
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
     {
-        RaycastHit2D hit = default;
-        foreach (Collider2D box in Live().Where(c => c is BoxCollider2D && (layerMask & 1 << c.gameObject.layer) != 0))
-        {
-            Vector3 centre = box.transform.position, half = Half(box);
-            float near = 0, far = distance;
-            foreach (var (from, way, low, high) in new[] { (origin.x, direction.x, centre.x - half.x, centre.x + half.x), (origin.y, direction.y, centre.y - half.y, centre.y + half.y) })
-            {
-                if (way == 0)
-                {
-                    far = from < low || from > high ? -1 : far;
-                    continue;
-                }
-                float t1 = (low - from) / way, t2 = (high - from) / way;
-                near = Math.Max(near, Math.Min(t1, t2));
-                far = Math.Min(far, Math.Max(t1, t2));
-            }
-            if (near <= far)
-            {
-                hit.collider = box;
-                distance = near;
-            }
-        }
-        return hit;
+        Vector3 half = (Vector3)direction * (distance / 2), centre = (Vector3)origin + half, reach = new Vector3(Math.Abs(half.x), Math.Abs(half.y));
+        return new RaycastHit2D { collider = Live().FirstOrDefault(c => c is BoxCollider2D && (layerMask & 1 << c.gameObject.layer) != 0 && Overlap(c.transform.position - centre, Half(c) + reach)) };
     }
 }
