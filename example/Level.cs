@@ -30,7 +30,7 @@ public class Level
     {
         Engine.Reset();
         Level level = new Level();
-        Box("Ground", 5, -0.5f, 20, 1);
+        Box("Ground", 5, -2, 20, 4);
         Box("Lower Ground", 30, -3.5f, 30, 1);
         Box("Spikes", -4, 0.25f, 1, 0.5f, "Deadly");
 
