@@ -43,8 +43,8 @@ public class Level
         GameObject ring = new GameObject("Wave Ring");
         ring.transform.position = generator.transform.position;
         ring.AddComponent<LineRenderer>();
-        GameObject wave = level.generator.waveObj = new GameObject("Wave") { tag = "Wave" };
-        wave.SetActive(false);
+        GameObject wave = level.generator.waveObj = Engine.Asset("Wave");
+        wave.tag = "Wave";
         wave.AddComponent<CircleCollider2D>();
         wave.AddComponent<Wave>().circle = ring.AddComponent<Circle>();
 
@@ -106,7 +106,7 @@ public class Level
         controller.spawnPoint.position = character.transform.position;
         controller.jumpRate = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.05f, 1), new Keyframe(1, 0), new Keyframe(2, -1.5f));
         controller.deathLerp = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
-        controller.layerMask = 1 << GroundLayer;
+        controller.layerMask = new LayerMask { value = 1 << GroundLayer };
         foreach (var (field, value) in new[] { ("maxMovementSpeed", 5f), ("maxJumpHeight", 10f), ("jumpSpeed", 2f), ("deathLerpSpeed", 1f), ("RaycastLength", 0.1f) })
         {
             Engine.Set(controller, field, value);

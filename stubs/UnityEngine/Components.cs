@@ -11,13 +11,7 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[0];
-
-        public int positionCount
-        {
-            get => positions.Length;
-            set => Array.Resize(ref positions, value);
-        }
-
+        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
     }
 
@@ -25,11 +19,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         Dictionary<string, bool> parameters = new Dictionary<string, bool>();
-
         public void SetBool(string name, bool value) => parameters[name] = value;
-
         public void SetTrigger(string name) => parameters[name] = true;
-
         public bool GetBool(string name) => parameters.GetValueOrDefault(name);
     }
 
@@ -53,9 +44,7 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         UnityAction calls;
-
         public void AddListener(UnityAction call) => calls += call;
-
         public void Invoke() => calls?.Invoke();
     }
 }

@@ -20,7 +20,7 @@ public class Object
 
     public static implicit operator bool(Object o) => o != null;
 
-    // An active copy in the scene, its components' fields as they are: an inactive original is a prefab, never played itself.
+    // An active copy in the scene, its components' fields as they are.
     public static GameObject Instantiate(GameObject original)
     {
         GameObject copy = new GameObject(original.name + "(Clone)") { tag = original.tag, layer = original.layer };
@@ -127,6 +127,14 @@ public static class Engine
         Input.axes.Clear();
         Time.time = 0;
         Time.timeScale = 1;
+    }
+
+    // An object that is not in the scene (a prefab) until it is instantiated.
+    public static GameObject Asset(string name)
+    {
+        GameObject asset = new GameObject(name);
+        objects.Remove(asset);
+        return asset;
     }
 
     // Sets a field by name, a private [SerializeField] one too, as a scene file does.

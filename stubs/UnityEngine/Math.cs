@@ -8,15 +8,10 @@ public struct Vector2
     public float x, y;
 
     public Vector2(float x, float y) => (this.x, this.y) = (x, y);
-
     public static Vector2 up => new Vector2(0, 1);
-
     public static Vector2 operator -(Vector2 v) => new Vector2(-v.x, -v.y);
-
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y);
-
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
     public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => Vector3.Lerp(a, b, t);
 }
 
@@ -25,13 +20,9 @@ public struct Vector3
     public float x, y, z;
 
     public Vector3(float x, float y, float z = 0) => (this.x, this.y, this.z) = (x, y, z);
-
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-
     public static Vector3 operator *(Vector3 v, float d) => new Vector3(v.x * d, v.y * d, v.z * d);
-
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
 
     public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -49,9 +40,7 @@ public struct Color
     public float r, g, b, a;
 
     public Color(float r, float g, float b, float a = 1) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
-
     public static Color red => new Color(1, 0, 0);
-
     public static Color white => new Color(1, 1, 1);
 }
 
@@ -60,11 +49,8 @@ public static class Mathf
     public const float PI = MathF.PI;
 
     public static float Abs(float f) => MathF.Abs(f);
-
     public static float Sign(float f) => f >= 0 ? 1 : -1;
-
     public static float Sin(float f) => MathF.Sin(f);
-
     public static float Cos(float f) => MathF.Cos(f);
 }
 
@@ -73,8 +59,6 @@ public struct LayerMask
     public int value;
 
     public static implicit operator int(LayerMask mask) => mask.value;
-
-    public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 }
 
 public struct Keyframe
