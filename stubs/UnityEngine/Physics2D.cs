@@ -32,13 +32,13 @@ public static class Physics2D
 
     internal static void Simulate()
     {
-        Collider2D[] live = Live();
+        Collider2D[] live = Live(), walls = live.Where(c => Solid(c) && !c.GetComponent<Rigidbody2D>()).ToArray();
         foreach (Rigidbody2D body in Engine.All<Rigidbody2D>().Where(b => !b.isKinematic))
         {
             body.velocity.y += Gravity * Time.fixedDeltaTime;
             body.transform.position += (Vector3)body.velocity * Time.fixedDeltaTime;
             Collider2D own = body.GetComponent<Collider2D>();
-            foreach (Collider2D wall in live.Where(c => live.Contains(own) && Solid(own) && Solid(c) && !c.GetComponent<Rigidbody2D>()))
+            foreach (Collider2D wall in live.Contains(own) && Solid(own) ? walls : [])
             {
                 Vector3 offset = own.transform.position - wall.transform.position, reach = Half(own) + Half(wall);
                 float x = reach.x - Math.Abs(offset.x), y = reach.y - Math.Abs(offset.y);
