@@ -43,7 +43,7 @@ public class CharacterUserInput : MonoBehaviour
             }
         }
 
-        if (Input.GetButtonDown("CompanionJump"))
+        if (Input.GetButtonDown("CompanionJump") && aiController.state < BaseCharacterController.STATE.DEAD)
         {
             aiController.Jump = true;
             aiController.state = BaseCharacterController.STATE.INAIR;

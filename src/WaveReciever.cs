@@ -101,13 +101,13 @@ public class WaveReciever : MonoBehaviour
     public IEnumerator IShortOutCollision()
     {
         print("col");
-        GetComponent<BoxCollider2D>().enabled = true;
+        GetComponent<BoxCollider2D>().enabled = false;
         Color temp = GetComponent<Renderer>().material.color;
         GetComponent<Renderer>().material.color = new Color(temp.r, temp.g, temp.b, 0.3f);
 
         yield return new WaitForSeconds(1);
 
-        GetComponent<BoxCollider2D>().enabled = false;
+        GetComponent<BoxCollider2D>().enabled = true;
         GetComponent<Renderer>().material.color = new Color(temp.r, temp.g, temp.b, 1f);
     }
 }

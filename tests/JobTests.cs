@@ -116,7 +116,7 @@ public class JobTests
         Assert.Equal(Color.red, Colour(level.flash));
         Assert.False(Enabled(level.toggle));
         Assert.Equal(0.3f, Colour(level.toggle).a);
-        Assert.True(Enabled(level.shortOut));
+        Assert.False(Enabled(level.shortOut));
         Assert.Equal(0.3f, Colour(level.shortOut).a);
         float pushed = level.push.transform.position.x;
         Assert.True(pushed > start);
@@ -124,8 +124,8 @@ public class JobTests
         Wait(1);
         Assert.Equal(pushed + 0.1f, level.push.transform.position.x, 3);
         Assert.Equal(Color.red, Colour(level.flash));
-        Wait(50);
-        Assert.False(Enabled(level.shortOut));
+        Wait(200);
+        Assert.True(Enabled(level.shortOut));
         Assert.Equal(1, Colour(level.shortOut).a);
     }
 
@@ -151,7 +151,8 @@ public class JobTests
         Assert.False(Enabled(player));
         Assert.Equal(0.6f, Colour(player).a, 3);
         Level.Hold("right", 5);
-        Assert.Equal(DEAD, player.state);
+        Level.Hold("companion", 1);
+        Assert.Equal((DEAD, DEAD), (player.state, companion.state));
         Wait(60);
         Assert.Equal((IDLE, IDLE), (player.state, companion.state));
         Assert.InRange(player.transform.position.x, -0.2f, 0);

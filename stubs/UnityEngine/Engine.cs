@@ -124,7 +124,6 @@ public static class Engine
         awoken.Clear();
         waiting.Clear();
         Physics2D.contacts.Clear();
-        Input.axes.Clear();
         Time.time = 0;
         Time.timeScale = 1;
     }
@@ -137,9 +136,9 @@ public static class Engine
         return asset;
     }
 
-    // Sets a field by name, a private [SerializeField] one too, as a scene file does.
+    // Sets a private [SerializeField] field by name, as a scene file does.
     public static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     public static void Step()
     {
