@@ -82,7 +82,7 @@ public class BaseCharacterController : MonoBehaviour
                 state = STATE.IDLE;
             }
 
-            Debug.DrawRay(new Vector3(transform.position.x, transform.position.y - transform.localScale.y / 2, transform.position.z), -Vector2.up, new Color(1, 0, 0), 0.1f);
+            Debug.DrawRay(new Vector3(transform.position.x, transform.position.y - transform.localScale.y / 2, transform.position.z), -Vector2.up, Color.red, 0.1f);
 
             if (state == STATE.IDLE)
             {
