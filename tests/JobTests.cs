@@ -6,7 +6,7 @@ using static BaseCharacterController.STATE;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/jobs.md, then the rules they rest on, in the example's level fed as the example feeds it.
+// One test a job the scripts offer, then the rules they rest on, in the example's level fed as the example feeds it.
 public class JobTests
 {
     Level level = Level.Build();
